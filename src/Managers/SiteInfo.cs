@@ -1,0 +1,22 @@
+#region
+
+
+using System.Web;
+using Model;
+
+#endregion
+
+namespace Managers
+{
+    public struct SiteInfo
+    {
+        #region Properties
+
+        public static User CurrentUser
+        {
+            get { return HttpContext.Current.Session["CurrentAdminUser"] as User; }
+        }
+
+        #endregion Properties
+    }
+}
