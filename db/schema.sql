@@ -1,0 +1,51 @@
+-- The site's tables (the names match src/Model/Model.ssdl) and the one GeneralSettings row.
+-- Loading it again keeps the rows that are there.
+
+CREATE TABLE IF NOT EXISTS Categories (
+  ID int NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  Name varchar(255) NULL,
+  ParentCategoryID int NULL,
+  ItemOrder int NOT NULL DEFAULT 0,
+  CONSTRAINT FK_Categories_Categories FOREIGN KEY (ParentCategoryID) REFERENCES Categories (ID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Products (
+  ProductID int NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  CatID int NOT NULL,
+  CONSTRAINT FK_Products_Categories FOREIGN KEY (CatID) REFERENCES Categories (ID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Images (
+  ImageID int NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  ProductID int NOT NULL,
+  CONSTRAINT FK_Images_Products FOREIGN KEY (ProductID) REFERENCES Products (ProductID)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Projects (
+  ID int NOT NULL AUTO_INCREMENT PRIMARY KEY
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Pages (
+  ID int NOT NULL AUTO_INCREMENT PRIMARY KEY
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS EmailLists (
+  EmailID int NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  Text varchar(255) NULL,
+  TextEn varchar(255) NULL,
+  TextAr varchar(255) NULL,
+  Email varchar(255) NULL,
+  ItemOrder int NOT NULL DEFAULT 0
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS GeneralSettings (
+  ID int NOT NULL AUTO_INCREMENT PRIMARY KEY
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+CREATE TABLE IF NOT EXISTS Users (
+  UserID int NOT NULL AUTO_INCREMENT PRIMARY KEY,
+  UserName varchar(255) NULL,
+  Password varchar(32) NULL
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
+INSERT IGNORE INTO GeneralSettings (ID) VALUES (1);

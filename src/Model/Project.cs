@@ -1,0 +1,11 @@
+namespace Model
+{
+    public class Project
+    {
+        #region Properties
+
+        public int ID { get; set; }
+
+        #endregion Properties
+    }
+}
