@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Installs the Debian packages, starts MariaDB with old_mode NO_NULL_COLLATION_IDS, creates the database
-# and its user from settings.env, loads db/schema.sql and writes db/connectionStrings.config from the same settings.
+# and its user from settings.env, loads db/schema.sql and writes src/Web/connectionStrings.config from the same settings.
 set -euo pipefail
 cd "$(dirname "$0")/.."
 source settings.env
@@ -22,7 +22,7 @@ GRANT ALL PRIVILEGES ON \`$DB_NAME\`.* TO '$DB_USER'@'%';
 SQL
 mariadb "$DB_NAME" < db/schema.sql
 
-cat > db/connectionStrings.config <<XML
+cat > src/Web/connectionStrings.config <<XML
 <connectionStrings>
   <add name="DatabaseEntities" providerName="System.Data.EntityClient" connectionString="metadata=res://*/Model.csdl|res://*/Model.ssdl|res://*/Model.msl;provider=MySql.Data.MySqlClient;provider connection string=&quot;server=$DB_HOST;port=$DB_PORT;database=$DB_NAME;user id=$DB_USER;password=$DB_PASSWORD;charset=utf8mb4&quot;" />
 </connectionStrings>

@@ -14,7 +14,7 @@ namespace Managers
 
         public static User CurrentUser
         {
-            get { return HttpContext.Current.Session["CurrentAdminUser"] as User; }
+            get { return HttpContext.Current.Session["Admin-48-5678-468"] as User; }
         }
 
         #endregion Properties
