@@ -45,7 +45,7 @@ namespace ResourceUtilities
         /// </summary>
         public static CultureInfo SetLanguage(string lang)
         {
-            lang = (lang ?? string.Empty).ToLowerInvariant();
+            lang = lang.ToLowerInvariant();
             if (!Languages.ContainsKey(lang))
                 lang = "tr";
             HttpContext.Current.Session["CurrentLanguageText"] = Languages[lang];
