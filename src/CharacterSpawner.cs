@@ -218,6 +218,7 @@ public class CharacterSpawner : NetworkBehaviour
 
         for (int i = 0; i < gameCount; i++)
         {
+            this.gameCount = i;
             Game game = LvlData().games[i];
             if (game == null)
             {
@@ -264,8 +265,6 @@ public class CharacterSpawner : NetworkBehaviour
 
             blockGrid.GenerateGrid(new Vector2(bg.blockGridLayout.GetLength(0), bg.blockGridLayout.GetLength(1)), bg.blockGridLayout, escapeBlocks);
             blockGrids[this.gameCount].Add(blockGrid);
-
-            this.gameCount--;
         }
         
     }
@@ -409,7 +408,7 @@ public class CharacterSpawner : NetworkBehaviour
 
                     if (customNetworkManager.includeCPUs.Value == 1)
                     {
-                        for (int k = instances; k < customNetworkManager.maxPlayers.Value - instances; k++)
+                        for (int k = instances; k < customNetworkManager.maxPlayers.Value; k++)
                         {
                             GameObject emptyGameObject = new GameObject();
                             if (!control)
@@ -420,6 +419,7 @@ public class CharacterSpawner : NetworkBehaviour
                             else
                             {
                                 InstantiateActionPlayer(emptyGameObject.transform, i, true, 0);
+                                mouseCount++;
                             }
                         }
                     }

@@ -49,7 +49,7 @@ namespace Managers
         {
             using (DatabaseEntities context = new DatabaseEntities())
             {
-                return context.Products.Include("Images").Where(entity => entity.CatID == categoryID).SingleOrDefault();
+                return context.Products.Include("Images").Where(entity => entity.CatID == categoryID).FirstOrDefault();
             }
         }
 

@@ -17,7 +17,7 @@ namespace Managers
         {
             using (var context = new DatabaseEntities())
             {
-                return context.Products.Where(entity => entity.CatID == catId).SingleOrDefault();
+                return context.Products.Where(entity => entity.CatID == catId).FirstOrDefault();
             }
         }
 

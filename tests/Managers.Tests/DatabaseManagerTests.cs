@@ -30,6 +30,14 @@ namespace Managers.Tests
         }
 
         [Fact]
+        public void CategoryWithTwoProducts_GivesOneOfThem()
+        {
+            TestDatabase.Execute("INSERT INTO Products (ProductID, CatID) VALUES ({0}, {1})", 11, 1);
+            Assert.Equal(1, DatabaseManager.GetProductWithCategory(1).CatID);
+            Assert.Equal(1, ProductManager.GetProduct(1).CatID);
+        }
+
+        [Fact]
         public void MissingProduct_IsNull()
         {
             Assert.Null(DatabaseManager.GetProduct(99));
