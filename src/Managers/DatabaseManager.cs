@@ -59,10 +59,10 @@ namespace Managers
             string pass = password.DecryptStringAES().MD5();
             using (DatabaseEntities context = new DatabaseEntities())
             {
-                User sifre = context.Users.Where(entity => entity.Password == pass && entity.UserName == user).FirstOrDefault();
-                if (sifre != null)
+                User admin = context.Users.Where(entity => entity.Password == pass && entity.UserName == user).FirstOrDefault();
+                if (admin != null)
                 {
-                    HttpContext.Current.Session["Admin-48-5678-468"] = sifre;
+                    HttpContext.Current.Session["Admin-48-5678-468"] = admin;
                     string returnUrl = HttpContext.Current.Request.QueryString["ReturnURL"];
                     if (returnUrl != null && IsLocalUrl(returnUrl))
                     {

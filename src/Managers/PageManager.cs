@@ -23,8 +23,7 @@ namespace Managers
                 {
                     return null;
                 }
-                Page page = context.Pages.Where(entity => entity.ID == id).First();
-                return page;
+                return context.Pages.Where(entity => entity.ID == id).First();
             }
         }
 
