@@ -72,8 +72,8 @@ public class CharacterSpawner : NetworkBehaviour
         // Iterate through each NetworkObject
         foreach (NetworkObject netObj in allNetworkObjects)
         {
-            // Check if the NetworkObject is owned by the server (OwnerClientId is 0)
-            if (netObj.OwnerClientId == 0)
+            // Check if the NetworkObject is owned by the server
+            if (netObj.OwnerClientId == NetworkManager.ServerClientId)
             {
                 // Despawn the NetworkObject
                 if (!NetworkManager.ConnectedClients.Values.Any((client) => client.PlayerObject == netObj))
@@ -169,8 +169,7 @@ public class CharacterSpawner : NetworkBehaviour
 
         for (int i = 0; i < playerQueue.Count; i++)
         {
-            int id = playerQueue[i].playerID;
-            ids[i] = id;
+            ids[i] = playerQueue[i].playerID;
         }
 
         return ids;
@@ -389,7 +388,7 @@ public class CharacterSpawner : NetworkBehaviour
                                 if (client.Data["Attacker"].Value == true.ToString())
                                 {
                                     control = true;
-                                    InstantiateBlockPlayer(player.transform, i, false, playerData.Value.ClientID, j); ;
+                                    InstantiateBlockPlayer(player.transform, i, false, playerData.Value.ClientID, j);
                                 }
                                 else
                                 {
